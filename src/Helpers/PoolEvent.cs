@@ -1,0 +1,4 @@
+namespace Game.Helpers
+{
+  public delegate void PoolEvent(IPooledObject pooledObject);
+}

@@ -1,0 +1,8 @@
+namespace Game
+{
+  public interface IUpgradeAvailableState
+  {
+    void UpgradeAvailable();
+    void UpgradeUnavailable();
+  }
+}

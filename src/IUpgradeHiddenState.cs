@@ -1,0 +1,8 @@
+namespace Game
+{
+  public interface IUpgradeHiddenState
+  {
+    void UpgradeHidden();
+    void UpgradeVisible();
+  }
+}

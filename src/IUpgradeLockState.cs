@@ -1,0 +1,8 @@
+namespace Game
+{
+  public interface IUpgradeLockState
+  {
+    void UpgradeLocked();
+    void UpgradeUnlocked();
+  }
+}
