@@ -20,7 +20,7 @@ namespace Game {
 
         /// <summary>
         /// Set on Rewarded so that the Closed event that follows does not close the active popup a
-        /// second time.
+        /// second time. That Closed clears it for the next video.
         /// </summary>
         private bool m_rewardedVideoRewarded;
 
@@ -70,6 +70,7 @@ namespace Game {
                         if(!m_rewardedVideoRewarded) {
                             m_uiManager.CloseActivePopup();
                         }
+                        m_rewardedVideoRewarded = false;
                         break;
                     }
                 case AdsManagement.RewardedVideoEvent.Failed: {
