@@ -25,6 +25,12 @@ namespace Game
       m_unlockButton.onClick -= Unlock;
     }
 
+    private void OnDisable()
+    {
+      if (m_Wcframe != null)
+        m_Wcframe.upgradeGraph.RemoveListener(m_unlockButton);
+    }
+
     /// <summary>
     /// SetActive triggers OnEnable, so values are refreshed twice on open.
     /// </summary>

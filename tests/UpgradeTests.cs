@@ -1,3 +1,4 @@
+using System.Reflection;
 using Game;
 using Game.UI;
 using UnityEngine;
@@ -43,6 +44,8 @@ public class UpgradeTests : SceneTest
     Assert.True(Exists("Farm 2 worker 1"));
     Assert.True(Shows("Character name: Piglet"));
     Assert.Equal("Piglet idle", Find<Image>("Character sprite").sprite.name);
+    ApplicationManager.AddCoins(200);
+    Assert.False(Find<UIUpgradePopupButton>("Unlock farm").isInteractable);
   }
 
   [Fact]
@@ -81,6 +84,9 @@ public class UpgradeTests : SceneTest
     Assert.Equal(3800, ApplicationManager.datas.coins);
     Assert.True(Shows("Level: Level 3"));
     Play("key I");
+    Play("tap Level up button");
+    typeof(UpgradeLevelPopup).GetMethod("OnLevelUpVideoRewarded", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<UpgradeLevelPopup>("Level-up popup"), new object[] { AdsManagement.RewardedVideoEvent.Closed });
+    Assert.False(Named("Level-up popup").activeSelf);
     Play("tap Level up button");
     AdsManagement.isRewardedVideoAvailable = false;
     Find<UpgradeLevelPopup>("Level-up popup").LevelUpX2();
