@@ -71,7 +71,7 @@ namespace Game
 
       var animationState = m_animator.GetCurrentAnimatorStateInfo(0);
       // A random normalized start time keeps workers from animating in lockstep.
-      m_animator.CrossFade(animationState.fullPathHash, Random.Range(0, 1f));
+      m_animator.CrossFade(animationState.fullPathHash, 0, 0, Random.Range(0, 1f));
       m_idleTimer = new Game.Utils.Counter(productTime);
       // Pre-ticking by a random share of the period staggers when workers first produce.
       m_idleTimer.Tick(Random.Range(0, productTime));

@@ -207,7 +207,7 @@ namespace UnityEngine
     public Dictionary<string, string[]> events = new Dictionary<string, string[]>();
 
     public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
-    public void CrossFade(int stateHashName, float normalizedTransitionDuration) { }
+    public void CrossFade(int stateHashName, float normalizedTransitionDuration, int layer, float normalizedTimeOffset) { }
     public void SetFloat(string name, float value) { }
 
     public void SetTrigger(string name)
