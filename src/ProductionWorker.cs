@@ -83,7 +83,7 @@ namespace Game
     /// </summary>
     public bool CurencyUpdate()
     {
-      speed.value = m_parentFarm.speed * ApplicationManager.datas.speedMultiplier * ((bool)isBoosting ? boostMultiplier : 1);
+      speed.value = m_parentFarm.speed * ApplicationManager.datas.speedMultiplier * (isBoosting ? boostMultiplier : 1);
       m_idleTimer.Tick(Time.deltaTime * speed);
 
       if (m_idleTimer.isEnd)
@@ -113,7 +113,7 @@ namespace Game
       textMesh.rect.DOAnchorPosY(150.0f, .7f).SetEase(Ease.OutQuart);
       string production = Game.Helpers.MathHelper.ConvertToEngineeringNotation(m_parentFarm.productionPerTime, 3, 3);
       textMesh.text = $"+{production}";
-      m_parentFarm.Produce(); ;
+      m_parentFarm.Produce();
       Destroy(textMesh.gameObject, 0.8f);
     }
 
