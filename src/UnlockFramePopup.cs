@@ -13,7 +13,7 @@ namespace Game
     [SerializeField]
     private UnlockCharacterPopup m_unlockCharacterPopup = default;
 
-    private ProductionFarm m_Wcframe;
+    private ProductionFarm m_farm;
 
     private void Start()
     {
@@ -27,17 +27,17 @@ namespace Game
 
     private void OnDisable()
     {
-      if (m_Wcframe != null)
-        m_Wcframe.upgradeGraph.RemoveListener(m_unlockButton);
+      if (m_farm != null)
+        m_farm.upgradeGraph.RemoveListener(m_unlockButton);
     }
 
     /// <summary>
     /// SetActive triggers OnEnable, so values are refreshed twice on open.
     /// </summary>
-    public void Open(ProductionFarm frameWc)
+    public void Open(ProductionFarm farm)
     {
-      m_Wcframe = frameWc;
-      m_Wcframe.upgradeGraph.AddListener(m_unlockButton, true);
+      m_farm = farm;
+      m_farm.upgradeGraph.AddListener(m_unlockButton, true);
       UpdateValues();
       gameObject.SetActive(true);
     }
@@ -51,20 +51,20 @@ namespace Game
 
     public void Unlock()
     {
-      m_Wcframe.Unlock();
+      m_farm.Unlock();
       UpdateValues();
       gameObject.SetActive(false);
       m_unlockCharacterPopup.gameObject.SetActive(true);
       // Worker data is fetched after the farm is unlocked, for that same farm.
-      var workerData = ApplicationManager.assets.GetProductionWorkerData(m_Wcframe);
+      var workerData = ApplicationManager.assets.GetProductionWorkerData(m_farm);
       m_unlockCharacterPopup.ShowWorkerSprite(workerData.idle, workerData.name);
     }
 
     private void UpdateValues()
     {
-      if (m_Wcframe != null)
+      if (m_farm != null)
       {
-        m_unlockButton.text = "$" + MathHelper.ConvertToEngineeringNotation(m_Wcframe.upgradeCost, 6, 3);
+        m_unlockButton.text = "$" + MathHelper.ConvertToEngineeringNotation(m_farm.upgradeCost, 6, 3);
       }
     }
   }

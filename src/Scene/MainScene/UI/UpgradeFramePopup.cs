@@ -58,10 +58,10 @@ namespace Game.Scene.MainScene.UI
     {
     }
 
-    public void Open(ProductionFarm frameWc)
+    public void Open(ProductionFarm farm)
     {
       // m_farm must be set before UpdateValues, which reads it without a null check.
-      m_farm = frameWc;
+      m_farm = farm;
       m_farm.upgradeGraph.AddListener(m_upgradeButton, true);
       UpdateValues();
       gameObject.SetActive(true);
