@@ -27,7 +27,7 @@ namespace Game
     public BigInteger capacityGain => GetProfitByLevel(m_level + 1) - profit;
     public float speed => 1 + 0.25f * (m_level - 1);
     public BigInteger upgradeCost => m_baseCost * BigInteger.Pow(2, m_level);
-    public UpgradeGraph updateGraph { get; } = new UpgradeGraph();
+    public UpgradeGraph upgradeGraph { get; } = new UpgradeGraph();
 
     private BigInteger GetProfitByLevel(int level)
     {
@@ -57,7 +57,7 @@ namespace Game
 
     private void UpdateAvailability()
     {
-      updateGraph.isAvailable = ApplicationManager.datas.coins >= upgradeCost;
+      upgradeGraph.isAvailable = ApplicationManager.datas.coins >= upgradeCost;
     }
 
     public void Store(BigInteger amount)

@@ -31,7 +31,7 @@ namespace Game {
         public void Start() {
             // True pushes the graph's current states at once, so the button starts out matching
             // them.
-            productionLine.updateGraph.AddListener(m_upgradeButton, true);
+            productionLine.upgradeGraph.AddListener(m_upgradeButton, true);
             m_upgradeButton.onClick += Upgrade;
         }
 
